@@ -1,0 +1,7 @@
+namespace MailCommander
+{
+    static class Helper
+    {
+        public static MainForm MainForm;
+    }
+}
