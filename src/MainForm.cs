@@ -15,6 +15,8 @@ namespace MailCommander
     {
         TextBox logBox = new TextBox { Dock = DockStyle.Fill, Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Vertical };
         Timer timer = new Timer { Interval = 5000, Enabled = true };
+        string dropFolder = Directory.CreateDirectory(ConfigurationManager.AppSettings["DropFolder"]).FullName;
+        string pickupFolder = Directory.CreateDirectory(ConfigurationManager.AppSettings["PickupFolder"]).FullName;
 
         public MainForm()
         {
@@ -26,22 +28,19 @@ namespace MailCommander
             timer.Tick += (sender, e) => CheckMail();
         }
 
-        public void Log(string text)
-        {
-            logBox.AppendText(text + Environment.NewLine);
-        }
+        public void Log(string text) => logBox.AppendText(text + Environment.NewLine);
 
         internal void CheckMail()
         {
-            foreach (FileInfo file in Directory.CreateDirectory(ConfigurationManager.AppSettings["DropFolder"]).GetFiles("*.eml"))
+            foreach (string file in Directory.GetFiles(dropFolder, "*.eml"))
             {
-                string[] lines = File.ReadAllLines(file.FullName);
-                file.Delete();
+                string[] lines = File.ReadAllLines(file);
+                File.Delete(file);
                 string from = lines.FirstOrDefault(l => l.StartsWith("From:"))?.Substring(5).Trim();
                 string subject = lines.FirstOrDefault(l => l.StartsWith("Subject:"))?.Substring(8).Trim();
                 List<MailCommand> commands = (List<MailCommand>)new XmlSerializer(typeof(List<MailCommand>))
                     .Deserialize(new StringReader(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MailCommands.xml"))));
-                MailCommand command = commands.Find(c => c.Command.Equals(subject, StringComparison.OrdinalIgnoreCase));
+                MailCommand command = commands.Find(c => string.Compare(c.Command, subject, true) == 0);
                 Logger.Log("Mail from " + from + ": " + subject + (command == null ? " names no command." : ""));
                 if (command == null)
                     continue;
@@ -63,8 +62,7 @@ namespace MailCommander
                 if (command.CommandType == CommandType.CommandList)
                     body = string.Join("\r\n", commands.Select(c => c.Command + ": " + c.Description));
 
-                using (SmtpClient smtp = new SmtpClient { DeliveryMethod = SmtpDeliveryMethod.SpecifiedPickupDirectory,
-                    PickupDirectoryLocation = Directory.CreateDirectory(ConfigurationManager.AppSettings["PickupFolder"]).FullName })
+                using (SmtpClient smtp = new SmtpClient { DeliveryMethod = SmtpDeliveryMethod.SpecifiedPickupDirectory, PickupDirectoryLocation = pickupFolder })
                     smtp.Send(ConfigurationManager.AppSettings["MailAddress"], command.ToAddress, "Re: " + command.Command, body);
                 Logger.Log("Replied to " + command.ToAddress + ": " + command.Command);
 

@@ -53,7 +53,7 @@ namespace MailCommander.Tests
             File.WriteAllText("MailCommands.xml", shipped.Replace("Sample", "Missing"));
             string reply = Ask("Databases");
             File.WriteAllText("MailCommands.xml", shipped);
-            Assert.Contains("Databases failed: " + reply.Substring(reply.IndexOf("\r\n\r\n") + 4).Trim(), Log);
+            Assert.Contains("Databases failed: " + reply.Trim().Split('\n').Last(), Log);
         }
 
         [Fact]
